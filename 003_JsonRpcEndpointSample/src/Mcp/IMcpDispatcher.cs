@@ -1,0 +1,8 @@
+using JsonRpcEndpointSample.Rpc;
+
+namespace JsonRpcEndpointSample.Mcp;
+
+public interface IMcpDispatcher
+{
+    Task<JsonRpcResponse> DispatchAsync(JsonRpcRequest request);
+}

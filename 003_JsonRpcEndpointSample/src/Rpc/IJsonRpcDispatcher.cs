@@ -1,0 +1,6 @@
+namespace JsonRpcEndpointSample.Rpc;
+
+public interface IJsonRpcDispatcher
+{
+    Task<JsonRpcResponse> DispatchAsync(JsonRpcRequest request);
+}
