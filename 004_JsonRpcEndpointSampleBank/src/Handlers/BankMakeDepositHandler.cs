@@ -4,6 +4,9 @@ using JsonRpcEndpointSample.Rpc.Abstractions;
 
 namespace JsonRpcEndpointSample.Bank.Handlers;
 
+/// <summary>
+/// Deposits money into an existing bank account and returns the new balance.
+/// </summary>
 [RpcMethod(
     "Bank.MakeDeposit",
     Description = "Deposits money into an existing bank account and returns the new balance.",

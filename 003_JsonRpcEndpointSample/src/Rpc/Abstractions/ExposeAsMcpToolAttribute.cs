@@ -1,0 +1,6 @@
+namespace JsonRpcEndpointSample.Rpc.Abstractions;
+
+[AttributeUsage(AttributeTargets.Class)]
+public sealed class ExposeAsMcpToolAttribute : Attribute
+{
+}

@@ -1,9 +1,0 @@
-using JsonRpcEndpointSample.Rpc.Abstractions;
-
-namespace JsonRpcEndpointSample.Shipment.Models;
-
-public sealed class ShipmentSearchRequest
-{
-    [RpcSchemaProperty(Description = "Shipment tracking number.", Required = true)]
-    public string TrackingNumber { get; set; }
-}
