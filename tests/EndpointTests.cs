@@ -1,6 +1,8 @@
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
+using JsonRpcEndpointSample.Rpc;
+using JsonRpcEndpointSample.Rpc.Abstractions;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
 
@@ -65,6 +67,16 @@ public sealed class EndpointTests : IClassFixture<WebApplicationFactory<Program>
     }
 
     [Fact]
+    public void ToolSchemaGivesOptionalNullablePropertiesTheirValueType()
+    {
+        var descriptor = new RpcToolDescriptor(new RpcMethodAttribute("Test.Optional"), typeof(OptionalRequest));
+
+        var properties = (Dictionary<string, object?>)descriptor.InputSchema["properties"]!;
+        Assert.Equal("integer", ((Dictionary<string, object?>)properties["count"]!)["type"]);
+        Assert.Equal("boolean", ((Dictionary<string, object?>)properties["urgent"]!)["type"]);
+    }
+
+    [Fact]
     public async Task ToolsCallOnMcpAnswersTheDepositOrTheHandlersError()
     {
         var response = await PostAsync("/mcp", """{"jsonrpc":"2.0","id":1,"method":"tools/call","params":{"name":"Bank.MakeDeposit","arguments":{"accountNumber":"ACC-1","amount":25.50}}}""");
@@ -96,5 +108,14 @@ public sealed class EndpointTests : IClassFixture<WebApplicationFactory<Program>
         var httpResponse = await _client.PostAsync(path, new StringContent(body, Encoding.UTF8, "application/json"));
         httpResponse.EnsureSuccessStatusCode();
         return await httpResponse.Content.ReadFromJsonAsync<JsonElement>();
+    }
+
+    private sealed class OptionalRequest
+    {
+        [RpcSchemaProperty(Description = "Optional count.")]
+        public int? Count { get; set; }
+
+        [RpcSchemaProperty(Description = "Optional flag.")]
+        public bool? Urgent { get; set; }
     }
 }

@@ -65,6 +65,8 @@ public sealed class RpcToolDescriptor
 
     private static string GetJsonType(Type type)
     {
+        type = Nullable.GetUnderlyingType(type) ?? type;
+
         if (type == typeof(string))
         {
             return "string";
